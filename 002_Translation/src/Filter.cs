@@ -17,7 +17,11 @@ namespace Translation
             /// <summary>
             /// 店小密
             /// </summary>
-            DianXiaoMi = 1
+            DianXiaoMi = 1,
+            /// <summary>
+            /// 本地
+            /// </summary>
+            Local = 2
         }
 
         /// <summary>

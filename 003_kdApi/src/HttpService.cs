@@ -543,7 +543,7 @@ namespace kdApi
                 System.Drawing.Image img = System.Drawing.Image.FromStream(Rsp.GetResponseStream());
                 // Image.Save with only a path writes in the decoded image's own format when GDI+
                 // can encode it; otherwise it falls back to PNG, whatever the file extension is.
-                img.Save(path + "\\" + pic);
+                img.Save(path + Path.DirectorySeparatorChar + pic);
                 if (Rsp != null)
                 {
                     Rsp.Close();

@@ -8,7 +8,7 @@ namespace ScaleYH
 {
     public class ScaleYH
     {
-        public static SerialPort ScaleModulePort;
+        public static SerialPort ScaleModulePort = new SerialPort();
         private static ScaleYH singleton;
         public bool CheckScaleIsReady = false;
         private bool CanReadByThread = false;

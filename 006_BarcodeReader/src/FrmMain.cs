@@ -19,6 +19,7 @@ using System.Runtime.InteropServices;
 using Common;
 using Translation;
 using DirectShowLib;
+using FormatType = DirectShowLib.FormatType;
 using System.Threading;
 using LandaVel;    //增加SLScan的命名空间
 using Common_Lib.CommonPara;
@@ -342,23 +343,7 @@ namespace BarcodeReader
                 }
                 else //退货模式截图
                 {
-                    System.Windows.Media.Imaging.BitmapSource bs = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(vedio_display.GetCurrentVideoFrame().GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
-                    System.Windows.Media.Imaging.PngBitmapEncoder encoder = new System.Windows.Media.Imaging.PngBitmapEncoder();
-                    encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(bs));
-                    if (File.Exists(strPic_Path))
-                        File.Delete(strPic_Path);
-                    using (Stream stream = File.Create(strPic_Path))
-                    {
-                        encoder.Save(stream);
-                    }
-                    //显示
-                    this.Invoke(new Action(() =>
-                    {
-                        Stream stream = File.Open(strPic_Path, FileMode.Open);
-                        this.pictureBox_preview.Image = Image.FromStream(stream);
-                        stream.Close();
-                    }));
-
+                    SaveReturnsScreenshot();
                 }
                 try
                 {
@@ -420,6 +405,29 @@ namespace BarcodeReader
                     label_allcounts.Text = (int.Parse(label_allcounts.Text) + 1).ToString();
                 }));
             }
+        }
+        /// <summary>
+        /// 退货模式截图. Its own method, because Mono refuses to compile a whole method that names a
+        /// WPF type.
+        /// </summary>
+        private void SaveReturnsScreenshot()
+        {
+            System.Windows.Media.Imaging.BitmapSource bs = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(vedio_display.GetCurrentVideoFrame().GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            System.Windows.Media.Imaging.PngBitmapEncoder encoder = new System.Windows.Media.Imaging.PngBitmapEncoder();
+            encoder.Frames.Add(System.Windows.Media.Imaging.BitmapFrame.Create(bs));
+            if (File.Exists(strPic_Path))
+                File.Delete(strPic_Path);
+            using (Stream stream = File.Create(strPic_Path))
+            {
+                encoder.Save(stream);
+            }
+            //显示
+            this.Invoke(new Action(() =>
+            {
+                Stream stream = File.Open(strPic_Path, FileMode.Open);
+                this.pictureBox_preview.Image = Image.FromStream(stream);
+                stream.Close();
+            }));
         }
         /// <summary>
         /// A name is accepted only if name.jpg resolves into the same folder as a plain file name
@@ -1361,7 +1369,7 @@ namespace BarcodeReader
                 if (AutoPictureReady.WaitOne(20) == true)
                 {                    
                     string text = curScanResult + "\r\n" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
-                    Bitmap bit = new Bitmap(WaterMarkHelper.AddWaterMark(bitmap, text));
+                    Bitmap bit = new Bitmap(WaterMarkHelper.AddWatermark(bitmap, text, shuiyin_color));
                     ImageHelper.CompressImage(bit, strPic_Path, 99, 3000, true);
                     this.Invoke(new Action(() =>
                     {

@@ -1,4 +1,3 @@
-using Scale_SDK.Http_Https;
 using LanmeRio.ScaleManager;
 using System;
 using System.Diagnostics;
@@ -315,9 +314,10 @@ namespace BarcodeReader
             }
 
             // Pictures go to <SavePic_Path>\yyyyMMdd\, and the day's records go to
-            // <SavePic_Path>\yyyyMMdd\yyyyMMdd.txt.
+            // <SavePic_Path>\yyyyMMdd\yyyyMMdd.txt. The picture path takes the platform's separator,
+            // because native writers (the video and JPEG encoders) get it as it is.
             string strToday = DateTime.Now.ToString("yyyyMMdd");
-            FrmMain.picFullPath = SysConfig.SysConfigHelper.Instance().SavePic_Path + "\\" + strToday + "\\";                     //当前图片保存文件路径
+            FrmMain.picFullPath = SysConfig.SysConfigHelper.Instance().SavePic_Path + Path.DirectorySeparatorChar + strToday + Path.DirectorySeparatorChar;                     //当前图片保存文件路径
 
             if (!Directory.Exists(@SysConfig.SysConfigHelper.Instance().SavePic_Path))
             {
