@@ -114,12 +114,13 @@ namespace BarcodeReader
             // 
             // table
             // 
+            this.table.AutoSize = true;
             this.table.ColumnCount = 2;
             this.table.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 190F));
             this.table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
             this.table.Location = new System.Drawing.Point(12, 12);
             this.table.Name = "table";
-            this.table.Size = new System.Drawing.Size(460, 380);
+            this.table.Size = new System.Drawing.Size(460, 20);
             this.textBox_SavePic_Path = AddRow("图片保存目录");
             this.textBox_YaSuoLevel = AddRow("压缩级别(0-3)");
             this.textBox_Image_X = AddRow("扫描分辨率 宽");

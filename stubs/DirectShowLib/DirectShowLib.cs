@@ -2,7 +2,10 @@
 // does not exist here: only the types and members that this project calls. The capture devices are
 // the stand-in cameras of StubCamera. A graph joins a capture source to a sample grabber; after Run
 // the source's current format (IAMStreamConfig.SetFormat) decides the frame size and rate, and each
-// frame reaches the grabber's ISampleGrabberCB.BufferCB as a bottom-up RGB24 buffer of that size.
+// frame reaches the grabber's ISampleGrabberCB.BufferCB as a bottom-up buffer of that size. The
+// pixels are laid out as Mono's System.Drawing (libgdiplus) reads a 24-bit bitmap made over a
+// caller's buffer: four bytes a pixel (blue, green, red, unused), so the connected format says 32
+// bits a pixel and the program's row stride fits; three-byte pixels would come out skewed there.
 // Video windows are a renderer and do nothing; the sources have no property pages.
 using System;
 using System.Collections.Generic;
@@ -248,7 +251,7 @@ namespace DirectShowLib
         private readonly VideoInfoHeader format = new VideoInfoHeader
         {
             AvgTimePerFrame = 10000000 / 30,
-            BmiHeader = new BitmapInfoHeader { Width = 640, Height = 480, BitCount = 24 }
+            BmiHeader = new BitmapInfoHeader { Width = 640, Height = 480, BitCount = 32 }
         };
 
         internal CaptureSource(Camera camera)
@@ -293,14 +296,14 @@ namespace DirectShowLib
         }
 
         /// <summary>
-        /// Hands a bottom-up RGB24 copy of each frame, in the current format, to the callback's
-        /// BufferCB while running() holds.
+        /// Hands a bottom-up copy of each frame, in the current format, to the callback's BufferCB
+        /// while running() holds.
         /// </summary>
         internal void Run(ISampleGrabberCB callback, Func<bool> running)
         {
             int width = format.BmiHeader.Width;
             int height = format.BmiHeader.Height;
-            int rowBytes = width * 3;
+            int rowBytes = width * 4;
             DateTime start = DateTime.Now;
             Camera.Run((int)(format.AvgTimePerFrame / 10000), () =>
             {
@@ -312,7 +315,7 @@ namespace DirectShowLib
                 byte[] row = new byte[rowBytes];
                 using (Bitmap frame = camera.NextFrame(new Size(width, height)))
                 {
-                    BitmapData data = frame.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+                    BitmapData data = frame.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, PixelFormat.Format32bppRgb);
                     for (int y = 0; y < height; y++)
                     {
                         Marshal.Copy(data.Scan0 + y * data.Stride, row, 0, rowBytes);

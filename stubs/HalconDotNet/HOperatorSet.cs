@@ -28,11 +28,17 @@ namespace HalconDotNet
         public static void GenImageInterleaved(out HObject imageRGB, HTuple pixelPointer, HTuple colorFormat, HTuple originalWidth, HTuple originalHeight,
             HTuple alignment, HTuple type, HTuple imageWidth, HTuple imageHeight, HTuple startRow, HTuple startColumn, HTuple bitsPerChannel, HTuple bitShift)
         {
-            int width = (int)originalWidth, height = (int)originalHeight;
-            using (Bitmap source = new Bitmap(width, height, (width * 3 + 3) / 4 * 4, PixelFormat.Format24bppRgb, pixelPointer.IP))
+            int width = (int)originalWidth, height = (int)originalHeight, stride = (width * 3 + 3) / 4 * 4;
+            Bitmap image = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+            BitmapData data = image.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+            byte[] row = new byte[width * 3];
+            for (int y = 0; y < height; y++)
             {
-                imageRGB = new HObject { Image = source.Clone(new Rectangle(0, 0, width, height), PixelFormat.Format24bppRgb) };
+                Marshal.Copy(pixelPointer.IP + y * stride, row, 0, row.Length);
+                Marshal.Copy(row, 0, data.Scan0 + y * data.Stride, row.Length);
             }
+            image.UnlockBits(data);
+            imageRGB = new HObject { Image = image };
         }
 
         public static void Rgb1ToGray(HObject RGBImage, out HObject grayImage)
