@@ -44,7 +44,7 @@ namespace HalconDotNet
 
         public double D => Convert.ToDouble(values[0]);
 
-        public string S => Convert.ToString(values[0]);
+        internal string S => Convert.ToString(values[0]);
 
         internal IntPtr IP => (IntPtr)values[0];
 
