@@ -456,7 +456,8 @@ namespace BarcodeReader
                 {
                     if (to_vedioInfos != null)
                     {
-                        // Writes take BufferLock so show_video cannot swap Buffered mid-write.
+                        // Writes take BufferLock so show_video cannot swap Buffered mid-write, and the
+                        // tasks that end a recording dispose its writer under it, never mid-write.
                         // GetBitmap takes the same lock again, which works because Monitor locks
                         // are re-entrant on one thread.
                         lock (BufferLock)
@@ -503,7 +504,7 @@ namespace BarcodeReader
                                             if (to_vedioInfos != null)
                                             {
                                                 to_vedioInfos.bl_record = false;
-                                                to_vedioInfos.vedioWiter.Dispose();
+                                                lock (BufferLock) to_vedioInfos.vedioWiter.Dispose();
                                             }
                                         }
                                         catch (Exception)
@@ -571,7 +572,7 @@ namespace BarcodeReader
                                 Task.Run(() =>
                                   {
                                       to_vedioInfos.bl_record = false;
-                                      to_vedioInfos.vedioWiter.Dispose();
+                                      lock (BufferLock) to_vedioInfos.vedioWiter.Dispose();
                                   });
                                 this.Invoke(new Action(() =>
                                 {
