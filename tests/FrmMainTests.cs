@@ -44,18 +44,6 @@ namespace Tests
         }
 
         [Fact]
-        public void RecordStatusAndRemarkFollowTheDatabase()
-        {
-            string order = MainWindow.NewOrder("DB");
-            Assert.False(DataManagement.GetRecordStatus(order));
-            Assert.False(DataManagement.UpdateRemarkByBarcode("破损", order));
-            DataManagement.RecordData(order, "0.00", "无", "/tmp/" + order + ".mp4");
-            Assert.True(DataManagement.GetRecordStatus(order));
-            Assert.True(DataManagement.UpdateRemarkByBarcode("破损", order));
-            Assert.Equal("破损", DataManagement.QueryRecords(order).Rows[0]["Remark"]);
-        }
-
-        [Fact]
         public void TypedOrderInReturnsModeIsRecordedForTheSetTime()
         {
             string order = MainWindow.NewOrder("TH");

@@ -27,8 +27,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// A server on 127.0.0.1 that answers each request with "METHOD body" and a cookie, or with
-        /// a PNG image under /image, until it is stopped.
+        /// A server on 127.0.0.1 that answers each request with "METHOD body", the body read as
+        /// GBK, and a cookie, or with a PNG image under /image, until it is stopped.
         /// </summary>
         private static HttpListener Serve(out string url)
         {
@@ -55,7 +55,7 @@ namespace Tests
                         }
                         else
                         {
-                            string sent = new StreamReader(context.Request.InputStream).ReadToEnd();
+                            string sent = new StreamReader(context.Request.InputStream, Encoding.GetEncoding("GBK")).ReadToEnd();
                             body = Encoding.UTF8.GetBytes(context.Request.HttpMethod + " " + sent);
                             context.Response.AppendHeader("Set-Cookie", "sid=42; Path=/; HttpOnly");
                         }
@@ -79,7 +79,7 @@ namespace Tests
             Assert.Equal("GET ", http.SendDataByGET(url + "a", "", "", false, "", false));
             Assert.Equal("sid=42;", http.SendDataByGET(url + "a", "x=1", "", false, "", true));
             Assert.Equal("sid=42;|GET ", http.SendDataByGET(url + "a", "", "", false, "", true, true));
-            Assert.Equal("sid=42;|POST a=1&b=2", http.SendDataByPost(url + "p", "a=1&b=2", "", "", false, "", true, true, "application/x-www-form-urlencoded"));
+            Assert.Equal("sid=42;|POST name=张三&city=北京", http.SendDataByPost(url + "p", "name=张三&city=北京", "", "", false, "", true, true, "application/x-www-form-urlencoded"));
             server.Stop();
         }
 

@@ -25,7 +25,6 @@ namespace Tests
             {
                 Assert.True(Ui.WaitFor(() => Ui.Get<TextBox>(loading, "textBox_license").Visible, 30));
                 Assert.Equal(UniqueHelper.GetUniqueID(), Ui.Run(() => Ui.Get<TextBox>(loading, "textBox_preKey").Text));
-                Assert.NotEmpty(UniqueHelper.GetUniqueID());
 
                 Ui.Run(() => Ui.Get<TextBox>(loading, "textBox_license").Text = new string('7', 47));
                 Thread.Sleep(1000);

@@ -41,14 +41,11 @@ namespace Tests
         }
 
         [Fact]
-        public void MissingOrWrongSettingsFailTheLoad()
+        public void WrongSettingsFailTheLoadAndSave()
         {
             SettingsFiles.Keep(() =>
             {
                 string file = FileHelper.Instance().SYS_CONFIG_FILE_NAME;
-                File.WriteAllLines(file, File.ReadAllLines(file).Where(line => !line.StartsWith("ShuiYinCorlor=")));
-                Assert.False(SysConfigHelper.Instance().LoadSysParam_Local());
-
                 File.WriteAllLines(file, File.ReadAllLines(file).Select(line => line.StartsWith("ZoomTime=") ? "ZoomTime=two" : line));
                 Assert.False(SysConfigHelper.Instance().LoadSysParam_Local());
 

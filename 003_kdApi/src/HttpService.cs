@@ -613,9 +613,9 @@ namespace kdApi
             Req.Headers.Add("Accept-Encoding", "gzip");
             Req.ProtocolVersion = HttpVersion.Version11;
 
-            byte[] Data = Encoding.UTF8.GetBytes(postDataStr);
+            byte[] Data = Encoding.GetEncoding("GBK").GetBytes(postDataStr);
 
-            // ContentLength is the UTF-8 byte count of postDataStr. For example, "a=1" gives 3.
+            // ContentLength is the GBK byte count of postDataStr, as the body is written below. For example, "a=1" gives 3.
             Req.ContentLength = Data.Length;
             string repDataStr = "";
             string ccokStr = "";
@@ -724,7 +724,7 @@ namespace kdApi
             }
             Req.ProtocolVersion = HttpVersion.Version11;
 
-            byte[] Data = Encoding.UTF8.GetBytes(postDataStr);
+            byte[] Data = Encoding.GetEncoding("GBK").GetBytes(postDataStr);
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
@@ -841,7 +841,7 @@ namespace kdApi
             Req.Headers.Add("Accept-Encoding", "gzip");
             Req.ProtocolVersion = HttpVersion.Version11;
 
-            byte[] Data = Encoding.UTF8.GetBytes(postDataStr);
+            byte[] Data = Encoding.GetEncoding("GBK").GetBytes(postDataStr);
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
@@ -955,7 +955,7 @@ namespace kdApi
             Req.Headers.Add("Sec-Fetch-Site", "cross-site");
             Req.ProtocolVersion = HttpVersion.Version11;
 
-            byte[] Data = Encoding.UTF8.GetBytes(postDataStr);
+            byte[] Data = Encoding.GetEncoding("GBK").GetBytes(postDataStr);
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
@@ -1072,7 +1072,7 @@ namespace kdApi
             Req.Headers.Add("Accept-Encoding", "gzip");
             Req.ProtocolVersion = HttpVersion.Version11;
 
-            byte[] Data = Encoding.UTF8.GetBytes(postDataStr);
+            byte[] Data = Encoding.GetEncoding("GBK").GetBytes(postDataStr);
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
@@ -1206,7 +1206,7 @@ namespace kdApi
             Req.Headers.Add("Accept-Encoding", "gzip");
             Req.ProtocolVersion = HttpVersion.Version11;
 
-            byte[] Data = Encoding.UTF8.GetBytes(postDataStr);
+            byte[] Data = Encoding.GetEncoding("GBK").GetBytes(postDataStr);
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
@@ -1333,7 +1333,7 @@ namespace kdApi
             Req.Headers.Add("Accept-Encoding", "gzip");
             Req.ProtocolVersion = HttpVersion.Version11;
 
-            byte[] Data = Encoding.UTF8.GetBytes(postDataStr);
+            byte[] Data = Encoding.GetEncoding("GBK").GetBytes(postDataStr);
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
@@ -1458,7 +1458,7 @@ namespace kdApi
             Req.Headers.Add("Accept-Encoding", "gzip");
             Req.ProtocolVersion = HttpVersion.Version11;
 
-            byte[] Data = Encoding.UTF8.GetBytes(postDataStr);
+            byte[] Data = Encoding.GetEncoding("GBK").GetBytes(postDataStr);
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
@@ -1582,7 +1582,7 @@ namespace kdApi
             Req.Headers.Add("Accept-Encoding", "gzip");
             Req.ProtocolVersion = HttpVersion.Version11;
 
-            byte[] Data = Encoding.UTF8.GetBytes(postDataStr);
+            byte[] Data = Encoding.GetEncoding("GBK").GetBytes(postDataStr);
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
@@ -1692,7 +1692,7 @@ namespace kdApi
             Req.Headers.Add("Accept-Encoding", "gzip");
             Req.ProtocolVersion = HttpVersion.Version11;
 
-            byte[] Data = Encoding.UTF8.GetBytes(postDataStr);
+            byte[] Data = Encoding.GetEncoding("GBK").GetBytes(postDataStr);
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
