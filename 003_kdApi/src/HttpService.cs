@@ -615,7 +615,8 @@ namespace kdApi
 
             byte[] Data = Encoding.GetEncoding("GBK").GetBytes(postDataStr);
 
-            // ContentLength is the GBK byte count of postDataStr, as the body is written below. For example, "a=1" gives 3.
+            // ContentLength is the GBK byte count of postDataStr, as the body is written below.
+            // For example, "a=1" gives 3.
             Req.ContentLength = Data.Length;
             string repDataStr = "";
             string ccokStr = "";
