@@ -29,6 +29,11 @@ namespace Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             ready.WaitOne();
+            // At the end of the run the test domain is unloaded by aborting its threads. Under Mono,
+            // an abort caught in this message loop would go to Application.Exit, whose closing of the
+            // main window ends the process from inside the unload, which then never finishes.
+            AppDomain.CurrentDomain.DomainUnload += (sender, e) =>
+                form.Invoke(new Action(() => Application.ThreadException += (o, a) => { }));
             return form;
         }
 
