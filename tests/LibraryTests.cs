@@ -229,6 +229,13 @@ namespace Tests
         }
 
         [Fact]
+        public void EveryFilterOpensTheShippedRuleFile()
+        {
+            new Filter(Filter.ExpressType.Local);
+            Assert.Null(Record.Exception(() => new Filter(Filter.ExpressType.Local)));
+        }
+
+        [Fact]
         public void ShortOrTruncatedRuleFilesGiveNoRules()
         {
             string path = Path.Combine(Path.GetTempPath(), "short.rule");

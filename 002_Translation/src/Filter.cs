@@ -36,11 +36,11 @@ namespace Translation
         {
             // The type is static, so every Filter instance shares the last value set here.
             CurrentExpressType = type;
-            // The rule file name is the shared base name plus "0.rule", and the result is stored
-            // back into the shared FileHelper instance.
-            Common.FileHelper.Instance().FILTER_FILE_NAME = Common.FileHelper.Instance().FILTER_FILE_NAME + "0.rule";
+            // The rule file name is the shared base name plus "0.rule"; the base name is left as it
+            // is, so every Filter instance opens the same file.
+            string rule_file = Common.FileHelper.Instance().FILTER_FILE_NAME + "0.rule";
             // Rules are loaded once, while the filter is being constructed.
-            FilterCheck.Instance().FilterRule_Init(Common.FileHelper.Instance().FILTER_FILE_NAME);
+            FilterCheck.Instance().FilterRule_Init(rule_file);
         }
     }
 }

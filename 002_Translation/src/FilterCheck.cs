@@ -111,7 +111,7 @@ namespace Translation
             FilterRule_ListObj = new List<FilterRuleStrut>();
             byte[] rule_data = LoadFiterByRuleName(rule_path);
             Fill_FiterRuleObj(rule_data);
-            return false;
+            return FilterRule_ListObj.Count > 0;
         }
 
         /// <summary>
