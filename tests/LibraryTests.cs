@@ -138,7 +138,7 @@ namespace Tests
             Assert.Throws<FormatException>(() => http.DecodeBase64("abc"));
 
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", http.UserMd5x("abc"));
-            Assert.Equal("90150983CD24FB0D6963F7D28E17F72", http.UserMd5("abc"));
+            Assert.Equal("900150983CD24FB0D6963F7D28E17F72", http.UserMd5("abc"));
         }
     }
 

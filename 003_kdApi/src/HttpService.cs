@@ -544,6 +544,7 @@ namespace kdApi
                 // Image.Save with only a path writes in the decoded image's own format when GDI+
                 // can encode it; otherwise it falls back to PNG, whatever the file extension is.
                 img.Save(path + Path.DirectorySeparatorChar + pic);
+                img.Dispose();
                 if (Rsp != null)
                 {
                     Rsp.Close();
@@ -1094,11 +1095,11 @@ namespace kdApi
                 repDataStr = srd.ReadToEnd();
                 if (isrectvaue)
                 {
-                    // When isrectvaue is set, the response's User-Agent header is appended as a
-                    // final "|" part. For example, with isCook and isReturn set the result is
-                    // "cookies|body|ua". If that header is absent, the result ends with a bare
-                    // "|".
-                    ccokStr1 = "|" + Rsp.Headers["User-Agent"];
+                    // When isrectvaue is set, the response's Location header (where a redirect that
+                    // isrect did not follow points) is appended as a final "|" part. For example,
+                    // with isCook and isReturn set the result is "cookies|body|location". If that
+                    // header is absent, the result ends with a bare "|".
+                    ccokStr1 = "|" + Rsp.Headers["Location"];
                 }
                 if (!string.IsNullOrEmpty(Rsp.Headers["Set-Cookie"]))
                 {
@@ -1955,13 +1956,12 @@ namespace kdApi
             MD5 md5 = MD5.Create();     //实例化一个md5对像
                                         // 加密后是一个字节类型的数组，这里要注意编码UTF8/Unicode等的选择　
             byte[] s = md5.ComputeHash(Encoding.UTF8.GetBytes(cl));
-            // Each byte is formatted with "X", which has no padding, so a byte below 0x10 gives
-            // one digit. For example, 0x0A gives "A", not "0A". The result can therefore be
-            // shorter than 32 characters and may differ from the usual MD5 hex text.
+            // Each byte is formatted with "X2", two digits, so 0x0A gives "0A" and the result is the
+            // usual 32-character MD5 hex text.
             for (int i = 0; i < s.Length; i++)
             {
                 // 将得到的字节使用十六进制大写（X）格式，格式后的字符是大写字符 
-                pwd = pwd + s[i].ToString("X");
+                pwd = pwd + s[i].ToString("X2");
             }
             return pwd;
         }
