@@ -120,12 +120,14 @@ namespace BarcodeReader
                 int len = codes.Result.Length;
                 if (len >= SysConfig.SysConfigHelper.Instance().Barcode_Len_Min && len <= SysConfig.SysConfigHelper.Instance().Barcode_Len_Max)
                 {
-                    newQualifiedLists.Clear();
-                    newQualifiedLists.Add(codes.Result);
+                    // A new list, so a task still going through the old one is not disturbed, and
+                    // the task gets this list even if the decode thread replaces the field.
+                    List<string> scanned = new List<string> { codes.Result };
+                    newQualifiedLists = scanned;
                     dt_Time_th = DateTime.Now;
                     Task.Run(() =>
                     {
-                        DoOutByYiZhanIndex();
+                        DoOutByYiZhanIndex(scanned);
                     });
                     Task.Run(() =>
                     {
@@ -226,14 +228,20 @@ namespace BarcodeReader
             HOperatorSet.SetColor(hv_HwindowControlHandle, "cyan");
             HOperatorSet.SetLineWidth(hv_HwindowControlHandle, 2);
             /////////////////////////////////////////////////////////
-            HOperatorSet.CreateBarCodeModel((new HTuple()), (new HTuple()), out hv_BarCodeHandle);
-            // A result needs at least 5 scan lines that decode the same, and the check character
-            // must be present and valid.
-            HOperatorSet.SetBarCodeParam(hv_BarCodeHandle, "min_identical_scanlines", 5);
-            HOperatorSet.SetBarCodeParam(hv_BarCodeHandle, "check_char", "present");
-            HOperatorSet.SetBarCodeParam(hv_BarCodeHandle, "meas_param_estimation", "true");
+            // The models are made once; a resize, which comes here again, keeps the ones that the
+            // grabber is using.
+            if (hv_BarCodeHandle == null)
+            {
+                HOperatorSet.CreateBarCodeModel((new HTuple()), (new HTuple()), out hv_BarCodeHandle);
+                // A result needs at least 5 scan lines that decode the same, and the check character
+                // must be present and valid.
+                HOperatorSet.SetBarCodeParam(hv_BarCodeHandle, "min_identical_scanlines", 5);
+                HOperatorSet.SetBarCodeParam(hv_BarCodeHandle, "check_char", "present");
+                HOperatorSet.SetBarCodeParam(hv_BarCodeHandle, "meas_param_estimation", "true");
+            }
             HOperatorSet.GenEmptyObj(out ho_SymbolXLDs);
-            HOperatorSet.CreateDataCode2dModel("QR Code", (new HTuple()), (new HTuple()), out hv_QrCodeHandle);
+            if (hv_QrCodeHandle == null)
+                HOperatorSet.CreateDataCode2dModel("QR Code", (new HTuple()), (new HTuple()), out hv_QrCodeHandle);
            
           
             if (SysConfig.SysConfigHelper.Instance().Image_X > this.IMAGE_X_MAX)
@@ -268,9 +276,9 @@ namespace BarcodeReader
         }
 
 
-        private void DoOutByYiZhanIndex()
+        private void DoOutByYiZhanIndex(List<string> qualifiedLists)
         {
-            foreach (var v in newQualifiedLists)
+            foreach (var v in qualifiedLists)
             {
                 //单号生成的文件必须位于图片目录内
                 if (!StaysInPicFolder(v)) continue;
@@ -395,9 +403,10 @@ namespace BarcodeReader
                         
                     }
                 }
-                catch
+                catch (Exception ex)
                 {
-                    ;
+                    // The log or the database could not take the record: say so.
+                    this.BeginInvoke(new Action(() => MessageBox.Show(ex.Message, "提示", MessageBoxButtons.OK, MessageBoxIcon.Error)));
                 }
                 this.Invoke(new Action(() =>
                 {
@@ -694,12 +703,12 @@ namespace BarcodeReader
                 int len = textBox1.Text.Length;
                 if (len >= SysConfig.SysConfigHelper.Instance().Barcode_Len_Min && len <= SysConfig.SysConfigHelper.Instance().Barcode_Len_Max)
                 {
-                    newQualifiedLists.Clear();
-                    newQualifiedLists.Add(textBox1.Text);
+                    List<string> typed = new List<string> { textBox1.Text };
+                    newQualifiedLists = typed;
                     dt_Time_th = DateTime.Now;
                     Task.Run(() =>
                     {
-                        DoOutByYiZhanIndex();
+                        DoOutByYiZhanIndex(typed);
                     });
                     Task.Run(() =>
                     {
@@ -1056,7 +1065,8 @@ namespace BarcodeReader
                 hr = OleCreatePropertyFrame(this.Handle, 0, 0, filterInfo.achName, 1, ref filterInfoObject, caGUID.cElems, caGUID.pElems, 0, 0, IntPtr.Zero);
                 DsError.ThrowExceptionForHR(hr);
 
-                Marshal.ReleaseComObject(filterInfoObject);
+                // filterInfoObject is dev itself, the form's filter that the next click opens
+                // again, so it is not released here.
 
                 // 释放资源
                 if (filterInfo.pGraph != null)
@@ -1337,18 +1347,19 @@ namespace BarcodeReader
                     // NewQualifyLists sorts and dedupes, so the same codes in another order
                     // compare equal and only a changed set starts processing. Example: B, A, A
                     // becomes A, B.
-                    newQualifiedLists = NewQualifyLists(ScannedLists);
-                    bool sequenceEqual = newQualifiedLists.SequenceEqual(preQualifiedLists);
+                    List<string> qualified = NewQualifyLists(ScannedLists);
+                    newQualifiedLists = qualified;
+                    bool sequenceEqual = qualified.SequenceEqual(preQualifiedLists);
                     if (sequenceEqual == false)
                     {
-                        preQualifiedLists = newQualifiedLists;
+                        preQualifiedLists = qualified;
                         // In returns mode, camera codes only update the lists. Recordings start
                         // from the scanner or the text box.
                         if (!bl_mode)
                         {
                             Task.Run(() =>
                             {
-                                DoOutByYiZhanIndex();
+                                DoOutByYiZhanIndex(qualified);
                             });
                         }
                     }
