@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -144,17 +145,26 @@ namespace Tests
 
     public class ScaleYHTests
     {
+        /// <summary>
+        /// A pseudo-terminal pair, port + "A" and port + "B", that stands for the scale's serial line.
+        /// </summary>
+        private static Process PortPair(out string port)
+        {
+            port = Path.Combine(Path.GetTempPath(), "scale-" + Guid.NewGuid().ToString("N"));
+            Process socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + port + "A pty,raw,echo=0,link=" + port + "B") { UseShellExecute = false });
+            for (int i = 0; i < 50 && !(File.Exists(port + "A") && File.Exists(port + "B")); i++)
+            {
+                Thread.Sleep(100);
+            }
+            return socat;
+        }
+
         [Fact]
         public void WeightIsReadFromTheSerialPortUntilStopped()
         {
-            string port = Path.Combine(Path.GetTempPath(), "scale-" + Guid.NewGuid().ToString("N"));
-            Process socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + port + "A pty,raw,echo=0,link=" + port + "B") { UseShellExecute = false });
+            Process socat = PortPair(out string port);
             try
             {
-                for (int i = 0; i < 50 && !(File.Exists(port + "A") && File.Exists(port + "B")); i++)
-                {
-                    Thread.Sleep(100);
-                }
                 ScaleYH.ScaleYH scale = ScaleYH.ScaleYH.Instance();
                 List<float> changes = new List<float>();
                 scale.WeightValueChanged += (sender, e) => changes.Add(scale.ScaleWeight);
@@ -185,6 +195,39 @@ namespace Tests
             }
             finally
             {
+                socat.Kill();
+            }
+        }
+
+        [Fact]
+        public void NoisyFramesCommaCulturesAndRestartsLeaveTheReaderReadingRight()
+        {
+            Process socat = PortPair(out string port);
+            CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                ScaleYH.ScaleYH scale = ScaleYH.ScaleYH.Instance();
+                Assert.True(scale.ReopenComPort(port + "A", 9600));
+                for (int i = 0; i < 30; i++)
+                {
+                    Assert.True(scale.RestartWeight(port + "A", 9600));
+                }
+                Thread.Sleep(200);
+                using (FileStream other = new FileStream(port + "B", FileMode.Open, FileAccess.Write))
+                {
+                    foreach (string frame in new[] { "=05x.000\r\n", "=021.000\r\n" })
+                    {
+                        other.Write(Encoding.ASCII.GetBytes(frame), 0, frame.Length);
+                        other.Flush();
+                        Thread.Sleep(300);
+                    }
+                }
+                Assert.Equal(0.12f, scale.ScaleWeight);
+                scale.StopWeight();
+            }
+            finally
+            {
+                CultureInfo.DefaultThreadCurrentCulture = null;
                 socat.Kill();
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.IO.Ports;
@@ -11,7 +12,8 @@ namespace ScaleYH
         public static SerialPort ScaleModulePort = new SerialPort();
         private static ScaleYH singleton;
         public bool CheckScaleIsReady = false;
-        private bool CanReadByThread = false;
+        private volatile bool CanReadByThread = false;
+        private Thread readThread;
         const int WEIGHT_VALUE_LEN = 7;
         //取允许输出的最低值（预定可判的最轻小药片为准）
         float startWeight = 0.04f;
@@ -77,6 +79,7 @@ namespace ScaleYH
             {
                 CanReadByThread = false;
                 Thread th = new Thread(GetDataFromYH);
+                readThread = th;
                 th.IsBackground = true;
                 th.Start();
                 return true;
@@ -107,6 +110,9 @@ namespace ScaleYH
         public void StopWeight()
         {
             CanReadByThread = true;
+            // The loop ends before the port is closed, so it never reads a closed port, and a
+            // restart never leaves it running beside the new one.
+            if (readThread != null) readThread.Join();
             if (ScaleModulePort.IsOpen) ScaleModulePort.Close();
         }
 
@@ -148,9 +154,15 @@ namespace ScaleYH
                     //解析称重读数
                     weightStr = receive.Substring(pos + 1, WEIGHT_VALUE_LEN);
                     // The 7 characters after '=' arrive in reverse order, so "050.000" becomes
-                    // "000.050" and parses as 0.05.
+                    // "000.050" and parses as 0.05, whatever the system's decimal separator. A
+                    // frame that does not parse is dropped.
                     weightStr = Reverse(weightStr);
-                    ScaleWeight = float.Parse(weightStr);
+                    if (!float.TryParse(weightStr, NumberStyles.Float, CultureInfo.InvariantCulture, out float weight))
+                    {
+                        receive = string.Empty;
+                        continue;
+                    }
+                    ScaleWeight = weight;
                     // oldWeight is 0 at each thread start, so the first nonzero reading after a
                     // start raises WeightValueChanged and a zero reading does not.
                     if (oldWeight != ScaleWeight)
