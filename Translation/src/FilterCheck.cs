@@ -15,7 +15,7 @@ namespace Translation
         /// <summary>
         /// 一共多少个筛选
         /// </summary>
-        private const int FILTER_AOUNT_LEN = 4;
+        private const int FILTER_AMOUNT_LEN = 4;
         /// <summary>
         /// 一共多少条码长度
         /// </summary>
@@ -28,7 +28,7 @@ namespace Translation
         /// <summary>
         /// 每个筛选总长度
         /// </summary>
-        private const int GEOUP_ZONE_ALL_LEN = 8324;
+        private const int GROUP_ZONE_ALL_LEN = 8324;
         /// <summary>
         /// 每组（条码=长度条件）的头部长度
         /// </summary>
@@ -63,7 +63,7 @@ namespace Translation
         /// <summary>
         /// 总筛选数量
         /// </summary>
-        private int Fiter_AllAmount = 0;
+        private int Filter_AllAmount = 0;
 
         /// <summary>
         /// 赛选规则查询数组对象
@@ -88,15 +88,15 @@ namespace Translation
         /// </summary>
         /// <param name="path"></param>
         /// <returns></returns>
-        private byte[] LoadFiterByRuleName(string path)
+        private byte[] LoadFilterByRuleName(string path)
         {
             // The whole file is read into memory, and all offsets below are positions in this
             // array.
-            System.IO.FileStream TS1 = new System.IO.FileStream(path, System.IO.FileMode.Open);
-            long TF1 = TS1.Length;
-            byte[] result = new byte[(int)TF1];
-            TS1.Read(result, 0, (int)TF1);
-            TS1.Close();
+            System.IO.FileStream stream = new System.IO.FileStream(path, System.IO.FileMode.Open);
+            long length = stream.Length;
+            byte[] result = new byte[(int)length];
+            stream.Read(result, 0, (int)length);
+            stream.Close();
             return result;
         }
 
@@ -109,8 +109,8 @@ namespace Translation
         {
             // The list is replaced on each load, so rules from an earlier file do not carry over.
             FilterRule_ListObj = new List<FilterRuleStrut>();
-            byte[] rule_data = LoadFiterByRuleName(rule_path);
-            Fill_FiterRuleObj(rule_data);
+            byte[] rule_data = LoadFilterByRuleName(rule_path);
+            Fill_FilterRuleObj(rule_data);
             return FilterRule_ListObj.Count > 0;
         }
 
@@ -119,21 +119,20 @@ namespace Translation
         /// </summary>
         /// <param name="ruleData"></param>
         /// <returns></returns>
-        private int GetFilerAmount(byte[] ruleData)
+        private int GetFilterAmount(byte[] ruleData)
         {
-            int len = -1;
             // A file needs at least 8 bytes (a 4-byte header and a 4-byte count), otherwise -1 is
             // returned and no rules are built.
-            if (ruleData.Length < 8)
+            if (ruleData.Length < HEADER_LEN + FILTER_AMOUNT_LEN)
             {
                 return -1;
             }
             else
             {
-                byte[] temp = new byte[4];
+                byte[] temp = new byte[FILTER_AMOUNT_LEN];
                 // The filter count is the int at offset 4, read in machine byte order by
                 // BitConverter.
-                Array.Copy(ruleData, 4, temp, 0, 4);
+                Array.Copy(ruleData, HEADER_LEN, temp, 0, FILTER_AMOUNT_LEN);
                 return BytesToInt(temp);
             }
         }
@@ -146,16 +145,15 @@ namespace Translation
         /// <returns></returns>
         private int GetBarcodeLen(int startPos, byte[] ruleData)
         {
-            int len = -1;
             // Returns -1 when four bytes cannot be read at startPos.
-            if (startPos < 0 || startPos > ruleData.Length - 4)
+            if (startPos < 0 || startPos > ruleData.Length - BARCODE_LEN)
             {
                 return -1;
             }
             else
             {
-                byte[] temp = new byte[4];
-                Array.Copy(ruleData, startPos, temp, 0, 4);
+                byte[] temp = new byte[BARCODE_LEN];
+                Array.Copy(ruleData, startPos, temp, 0, BARCODE_LEN);
                 return BytesToInt(temp);
             }
         }
@@ -165,21 +163,21 @@ namespace Translation
         /// </summary>
         /// <param name="rule_data"></param>
         /// <returns></returns>
-        private void Fill_FiterRuleObj(byte[] rule_data)
+        private void Fill_FilterRuleObj(byte[] rule_data)
         {
             int filter_all_amount = 0;
             // The first filter's barcode length field starts right after the header and the count,
             // at offset 8.
-            int barcode_len_zone = 8;
+            int barcode_len_zone = HEADER_LEN + FILTER_AMOUNT_LEN;
             int start_pos = 0;
             int zero = 0;
             if (rule_data != null)
             {
-                filter_all_amount = GetFilerAmount(rule_data);
+                filter_all_amount = GetFilterAmount(rule_data);
                 for (int i = 0; i < filter_all_amount; i++)
                 {
                     int barcode_len = GetBarcodeLen(barcode_len_zone, rule_data);
-                    int group_start = barcode_len_zone + 4 + HEADER_EVERY_GROUP_LEN;
+                    int group_start = barcode_len_zone + BARCODE_LEN + HEADER_EVERY_GROUP_LEN;
                     // Stops at the first block whose length is negative or whose position zones
                     // (plus one extra byte) would run past the end of the file. Blocks already
                     // parsed are kept.
@@ -192,21 +190,21 @@ namespace Translation
                     filter_obj.BarcodeLen = barcode_len;
                     // Steps past the length field so the 160-byte group header can be skipped
                     // next.
-                    barcode_len_zone = barcode_len_zone + 4;
+                    barcode_len_zone = barcode_len_zone + BARCODE_LEN;
 
-                    int group_amout = barcode_len * GROUP_ZONE_LEN;
-                    byte[] temp_arr = new byte[group_amout];
+                    int group_amount = barcode_len * GROUP_ZONE_LEN;
+                    byte[] temp_arr = new byte[group_amount];
                     // Each position has a 128-byte zone, and its bytes start here.
                     start_pos = barcode_len_zone + HEADER_EVERY_GROUP_LEN;
 
-                    Array.Copy(rule_data, start_pos, temp_arr, 0, group_amout);
+                    Array.Copy(rule_data, start_pos, temp_arr, 0, group_amount);
 
                     int index = 0;
                     string arrays = string.Empty;
-                    // The bound is inclusive. At index == group_amout the final zone is flushed,
-                    // and the check on line 216 makes sure that extra byte exists. With
+                    // The bound is inclusive. At index == group_amount the final zone is flushed,
+                    // and the length check above makes sure that extra byte exists. With
                     // barcode_len 2, strings are added at index 128 and index 256.
-                    for (int j = start_pos; j <= start_pos + group_amout; j++)
+                    for (int j = start_pos; j <= start_pos + group_amount; j++)
                     {
                         index = j - start_pos;
                         zero = index % GROUP_ZONE_LEN;
@@ -225,8 +223,8 @@ namespace Translation
                     FilterRule_ListObj.Add(filter_obj);
                     // Goes back to the length field, so the next block starts 8324 bytes after
                     // this one's length field.
-                    barcode_len_zone = barcode_len_zone - 4;
-                    barcode_len_zone = barcode_len_zone + GEOUP_ZONE_ALL_LEN;
+                    barcode_len_zone = barcode_len_zone - BARCODE_LEN;
+                    barcode_len_zone = barcode_len_zone + GROUP_ZONE_ALL_LEN;
                 }
             }
         }
