@@ -7,8 +7,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 using System.Threading;
 using System.Net.Security;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Serialization;
 using Newtonsoft.Json.Linq;
 using System.Drawing;
 
@@ -47,8 +45,8 @@ namespace kdApi
         {
             // A new Random is seeded from the system clock on each call. Calls made within the
             // same clock tick can return the same value.
-            Random ro1 = new Random();
-            return ro1.NextDouble();
+            Random random = new Random();
+            return random.NextDouble();
 
         }
 
@@ -80,7 +78,7 @@ namespace kdApi
         {
             // ToUniversalTime treats an Unspecified kind as local time. The cast truncates toward
             // zero. For example, local 1970-01-01 08:00:30.9 at +08:00 gives 30.
-            return (long)(((DateTime)dateTime).ToUniversalTime() - timeStampStartTime).TotalSeconds;
+            return (long)(dateTime.ToUniversalTime() - timeStampStartTime).TotalSeconds;
         }
         /// <summary>
         /// 将c# DateTime时间格式转换为Unix时间戳格式
@@ -91,7 +89,7 @@ namespace kdApi
         {
             // This is the same conversion counted in milliseconds. For example, local 1970-01-01
             // 08:00:01 at +08:00 gives 1000.
-            return (long)(((DateTime)dateTime).ToUniversalTime() - timeStampStartTime).TotalMilliseconds;
+            return (long)(dateTime.ToUniversalTime() - timeStampStartTime).TotalMilliseconds;
         }
         /// <summary>
         /// 将Unix时间戳格式转换为DateTime时间格式
@@ -158,11 +156,6 @@ namespace kdApi
             JObject jo = new JObject();
             try
             {
-                JsonSerializerSettings jsetting = new JsonSerializerSettings();
-                jsetting.ContractResolver = new CamelCasePropertyNamesContractResolver();
-                jsetting.Formatting = Formatting.Indented;
-                jsetting.MaxDepth = 20;
-                jsetting.ReferenceLoopHandling = ReferenceLoopHandling.Serialize;
                 // Parse accepts only a JSON object. An array, a bare value, invalid text or null
                 // input throws, and the catch turns that into a null return, so callers must check
                 // for null.
@@ -620,7 +613,7 @@ namespace kdApi
             // For example, "a=1" gives 3.
             Req.ContentLength = Data.Length;
             string repDataStr = "";
-            string ccokStr = "";
+            string cookieStr = "";
             try
             {
                 //发送Post请求
@@ -639,17 +632,17 @@ namespace kdApi
                 {
                     // Here the cookie text is cleaned the same way as in the GET overloads, but
                     // commas are kept, so several cookies stay comma-separated.
-                    ccokStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 srd.Close();
                 Sm.Close();
                 if (isCook && !isReturn)
                 {
-                    repDataStr = ccokStr;
+                    repDataStr = cookieStr;
                 }
                 if (isCook && isReturn)
                 {
-                    repDataStr = ccokStr + "|" + repDataStr;
+                    repDataStr = cookieStr + "|" + repDataStr;
                 }
                 if (Rsp != null)
                 {
@@ -730,7 +723,7 @@ namespace kdApi
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
-            string ccokStr = "";
+            string cookieStr = "";
             try
             {
                 //发送Post请求
@@ -746,17 +739,17 @@ namespace kdApi
                 repDataStr = srd.ReadToEnd();
                 if (!string.IsNullOrEmpty(Rsp.Headers["Set-Cookie"]))
                 {
-                    ccokStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 srd.Close();
                 Sm.Close();
                 if (isCook && !isReturn)
                 {
-                    repDataStr = ccokStr;
+                    repDataStr = cookieStr;
                 }
                 if (isCook && isReturn)
                 {
-                    repDataStr = ccokStr + "|" + repDataStr;
+                    repDataStr = cookieStr + "|" + repDataStr;
                 }
                 if (Rsp != null)
                 {
@@ -847,7 +840,7 @@ namespace kdApi
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
-            string ccokStr = "";
+            string cookieStr = "";
             try
             {
                 //发送Post请求
@@ -863,24 +856,24 @@ namespace kdApi
                 repDataStr = srd.ReadToEnd();
                 if (!string.IsNullOrEmpty(Rsp.Headers["Set-Cookie"]))
                 {
-                    ccokStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 // When the response carries an Authorication header, it replaces the Set-Cookie
-                // text in ccokStr instead of being added to it. The token wins when both are
+                // text in cookieStr instead of being added to it. The token wins when both are
                 // present.
                 if (!string.IsNullOrEmpty(Rsp.Headers["Authorication"]))
                 {
-                    ccokStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 srd.Close();
                 Sm.Close();
                 if (isCook && !isReturn)
                 {
-                    repDataStr = ccokStr;
+                    repDataStr = cookieStr;
                 }
                 if (isCook && isReturn)
                 {
-                    repDataStr = ccokStr + "|" + repDataStr;
+                    repDataStr = cookieStr + "|" + repDataStr;
                 }
                 if (Rsp != null)
                 {
@@ -897,7 +890,7 @@ namespace kdApi
                 Thread.ResetAbort();
                 return "ERROR" + ex.Message;
             }
-            catch(System.Exception ex)
+            catch(System.Exception)
             {
                 return "ERROR";
             }
@@ -942,7 +935,7 @@ namespace kdApi
                 Req.Headers["cookie"] = cookie;
             }
             // This sends a CORS preflight with a fixed Origin, asking permission to POST with a
-            // content-type header. ccokStr is never filled here, so with isCook set the result is
+            // content-type header. cookieStr is never filled here, so with isCook set the result is
             // "" or "|body".
             Req.Method = "OPTIONS";
             //请求头信息
@@ -961,7 +954,7 @@ namespace kdApi
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
-            string ccokStr = "";
+            string cookieStr = "";
             try
             {
                 //发送Post请求
@@ -979,11 +972,11 @@ namespace kdApi
                 Sm.Close();
                 if (isCook && !isReturn)
                 {
-                    repDataStr = ccokStr;
+                    repDataStr = cookieStr;
                 }
                 if (isCook && isReturn)
                 {
-                    repDataStr = ccokStr + "|" + repDataStr;
+                    repDataStr = cookieStr + "|" + repDataStr;
                 }
                 if (Rsp != null)
                 {
@@ -1000,7 +993,7 @@ namespace kdApi
                 Thread.ResetAbort();
                 return "ERROR" + ex.Message;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return "ERROR";
             }
@@ -1078,8 +1071,8 @@ namespace kdApi
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
-            string ccokStr = "";
-            string ccokStr1 = "";
+            string cookieStr = "";
+            string cookieStr1 = "";
             try
             {
                 //发送Post请求
@@ -1099,29 +1092,29 @@ namespace kdApi
                     // isrect did not follow points) is appended as a final "|" part. For example,
                     // with isCook and isReturn set the result is "cookies|body|location". If that
                     // header is absent, the result ends with a bare "|".
-                    ccokStr1 = "|" + Rsp.Headers["Location"];
+                    cookieStr1 = "|" + Rsp.Headers["Location"];
                 }
                 if (!string.IsNullOrEmpty(Rsp.Headers["Set-Cookie"]))
                 {
-                    ccokStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 if (!string.IsNullOrEmpty(Rsp.Headers["Authorication"]))
                 {
-                    ccokStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 srd.Close();
                 Sm.Close();
                 if (isCook && !isReturn)
                 {
-                    repDataStr = ccokStr;
+                    repDataStr = cookieStr;
                 }
                 if (isCook && isReturn)
                 {
-                    repDataStr = ccokStr + "|" + repDataStr;
+                    repDataStr = cookieStr + "|" + repDataStr;
                 }
                 // This suffix is added after the isCook and isReturn shaping, so it is always the
                 // last '|' segment.
-                repDataStr = repDataStr + ccokStr1;
+                repDataStr = repDataStr + cookieStr1;
                 if (Rsp != null)
                 {
                     Rsp.Close();
@@ -1137,7 +1130,7 @@ namespace kdApi
                 Thread.ResetAbort();
                 return "ERROR" + ex.Message;
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
                 return "ERROR";
             }
@@ -1212,7 +1205,7 @@ namespace kdApi
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
-            string ccokStr = "";
+            string cookieStr = "";
             try
             {
                 //发送Post请求
@@ -1228,21 +1221,21 @@ namespace kdApi
                 repDataStr = srd.ReadToEnd();
                 if (!string.IsNullOrEmpty(Rsp.Headers["Set-Cookie"]))
                 {
-                    ccokStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 if (!string.IsNullOrEmpty(Rsp.Headers["Authorication"]))
                 {
-                    ccokStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 srd.Close();
                 Sm.Close();
                 if (isCook && !isReturn)
                 {
-                    repDataStr = ccokStr;
+                    repDataStr = cookieStr;
                 }
                 if (isCook && isReturn)
                 {
-                    repDataStr = ccokStr + "|" + repDataStr;
+                    repDataStr = cookieStr + "|" + repDataStr;
                 }
                 if (Rsp != null)
                 {
@@ -1259,7 +1252,7 @@ namespace kdApi
                 Thread.ResetAbort();
                 return "ERROR" + ex.Message;
             }
-            catch (System.Exception ex)
+            catch (System.Exception)
             {
                 return "ERROR";
             }
@@ -1339,7 +1332,7 @@ namespace kdApi
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
-            string ccokStr = "";
+            string cookieStr = "";
             try
             {
                 //发送Post请求
@@ -1355,21 +1348,21 @@ namespace kdApi
                 repDataStr = srd.ReadToEnd();
                 if (!string.IsNullOrEmpty(Rsp.Headers["Set-Cookie"]))
                 {
-                    ccokStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 if (!string.IsNullOrEmpty(Rsp.Headers["Authorication"]))
                 {
-                    ccokStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 srd.Close();
                 Sm.Close();
                 if (isCook && !isReturn)
                 {
-                    repDataStr = ccokStr;
+                    repDataStr = cookieStr;
                 }
                 if (isCook && isReturn)
                 {
-                    repDataStr = ccokStr + "|" + repDataStr;
+                    repDataStr = cookieStr + "|" + repDataStr;
                 }
                 if (Rsp != null)
                 {
@@ -1464,7 +1457,7 @@ namespace kdApi
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
-            string ccokStr = "";
+            string cookieStr = "";
             try
             {
                 //发送Post请求
@@ -1480,21 +1473,21 @@ namespace kdApi
                 repDataStr = srd.ReadToEnd();
                 if (!string.IsNullOrEmpty(Rsp.Headers["Set-Cookie"]))
                 {
-                    ccokStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 if (!string.IsNullOrEmpty(Rsp.Headers["Authorication"]))
                 {
-                    ccokStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 srd.Close();
                 Sm.Close();
                 if (isCook && !isReturn)
                 {
-                    repDataStr = ccokStr;
+                    repDataStr = cookieStr;
                 }
                 if (isCook && isReturn)
                 {
-                    repDataStr = ccokStr + "|" + repDataStr;
+                    repDataStr = cookieStr + "|" + repDataStr;
                 }
                 if (Rsp != null)
                 {
@@ -1588,7 +1581,7 @@ namespace kdApi
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
-            string ccokStr = "";
+            string cookieStr = "";
             try
             {
                 //发送Post请求
@@ -1604,21 +1597,21 @@ namespace kdApi
                 repDataStr = srd.ReadToEnd();
                 if (!string.IsNullOrEmpty(Rsp.Headers["Set-Cookie"]))
                 {
-                    ccokStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 if (!string.IsNullOrEmpty(Rsp.Headers["Authorication"]))
                 {
-                    ccokStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 srd.Close();
                 Sm.Close();
                 if (isCook && !isReturn)
                 {
-                    repDataStr = ccokStr;
+                    repDataStr = cookieStr;
                 }
                 if (isCook && isReturn)
                 {
-                    repDataStr = ccokStr + "|" + repDataStr;
+                    repDataStr = cookieStr + "|" + repDataStr;
                 }
                 if (Rsp != null)
                 {
@@ -1635,7 +1628,7 @@ namespace kdApi
                 Thread.ResetAbort();
                 return "ERROR" + ex.Message;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return "ERROR";
             }
@@ -1698,7 +1691,7 @@ namespace kdApi
 
             Req.ContentLength = Data.Length;
             string repDataStr = "";
-            string ccokStr = "";
+            string cookieStr = "";
             try
             {
                 //发送Post请求
@@ -1714,21 +1707,21 @@ namespace kdApi
                 repDataStr = srd.ReadToEnd();
                 if (!string.IsNullOrEmpty(Rsp.Headers["Set-Cookie"]))
                 {
-                    ccokStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 if (!string.IsNullOrEmpty(Rsp.Headers["Authorication"]))
                 {
-                    ccokStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 srd.Close();
                 Sm.Close();
                 if (isCook && !isReturn)
                 {
-                    repDataStr = ccokStr;
+                    repDataStr = cookieStr;
                 }
                 if (isCook && isReturn)
                 {
-                    repDataStr = ccokStr + "|" + repDataStr;
+                    repDataStr = cookieStr + "|" + repDataStr;
                 }
                 if (Rsp != null)
                 {
@@ -1745,7 +1738,7 @@ namespace kdApi
                 Thread.ResetAbort();
                 return "ERROR" + ex.Message;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return "ERROR";
             }
@@ -1818,7 +1811,7 @@ namespace kdApi
             Req.ContentLength = data.Length;
 
             string repDataStr = "";
-            string ccokStr = "";
+            string cookieStr = "";
             try
             {
                 // This overload writes the UTF-8 bytes directly, so the body is exactly the
@@ -1833,21 +1826,21 @@ namespace kdApi
                 repDataStr = srd.ReadToEnd();
                 if (!string.IsNullOrEmpty(Rsp.Headers["Set-Cookie"]))
                 {
-                    ccokStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Set-Cookie"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 if (!string.IsNullOrEmpty(Rsp.Headers["Authorication"]))
                 {
-                    ccokStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
+                    cookieStr = Rsp.Headers["Authorication"].Replace(" ", "").Replace("HttpOnly;", "").Replace("Path=/;", "").Replace("Path=/", "").Replace("HttpOnly", "");
                 }
                 srd.Close();
                 Sm.Close();
                 if (isCook && !isReturn)
                 {
-                    repDataStr = ccokStr;
+                    repDataStr = cookieStr;
                 }
                 if (isCook && isReturn)
                 {
-                    repDataStr = ccokStr + "|" + repDataStr;
+                    repDataStr = cookieStr + "|" + repDataStr;
                 }
                 if (Rsp != null)
                 {
@@ -1864,7 +1857,7 @@ namespace kdApi
                 Thread.ResetAbort();
                 return "ERROR" + ex.Message;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return "ERROR";
             }
@@ -1949,13 +1942,12 @@ namespace kdApi
         /// <returns></returns>
         public string UserMd5(string str)
         {
-            string cl = str;
             string pwd = "";
             // The hash is taken over the UTF-8 bytes of the input. The same text in another
             // encoding would give a different digest.
             MD5 md5 = MD5.Create();     //实例化一个md5对像
                                         // 加密后是一个字节类型的数组，这里要注意编码UTF8/Unicode等的选择　
-            byte[] s = md5.ComputeHash(Encoding.UTF8.GetBytes(cl));
+            byte[] s = md5.ComputeHash(Encoding.UTF8.GetBytes(str));
             // Each byte is formatted with "X2", two digits, so 0x0A gives "0A" and the result is the
             // usual 32-character MD5 hex text.
             for (int i = 0; i < s.Length; i++)
@@ -1973,11 +1965,10 @@ namespace kdApi
         /// <returns></returns>
         public string UserMd5x(string str)
         {
-            string cl = str;
             string pwd = "";
             MD5 md5 = MD5.Create();     //实例化一个md5对像
                                         // 加密后是一个字节类型的数组，这里要注意编码UTF8/Unicode等的选择　
-            byte[] s = md5.ComputeHash(Encoding.UTF8.GetBytes(cl));
+            byte[] s = md5.ComputeHash(Encoding.UTF8.GetBytes(str));
             // "x2" pads each byte to two lowercase digits, so the result is always 32 characters.
             // For example, "abc" gives "900150983cd24fb0d6963f7d28e17f72".
             for (int i = 0; i < s.Length; i++)
