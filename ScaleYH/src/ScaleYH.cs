@@ -12,13 +12,13 @@ namespace ScaleYH
         public static SerialPort ScaleModulePort = new SerialPort();
         private static ScaleYH singleton;
         public bool CheckScaleIsReady = false;
-        private volatile bool CanReadByThread = false;
+        private volatile bool StopReadByThread = false;
         private Thread readThread;
         const int WEIGHT_VALUE_LEN = 7;
         //取允许输出的最低值（预定可判的最轻小药片为准）
         float startWeight = 0.04f;
         float lastValue_noprecision = 0f;
-        uint stableCount_norecision = 0;
+        uint stableCount_noprecision = 0;
         /// <summary>
         /// 检查是否真正接收到了秤的数据.
         /// 有些通信正常但是一直秤重是0的情况，成对判断.
@@ -77,11 +77,10 @@ namespace ScaleYH
             //启动的时候说明串口已经开启
             if (ScaleModulePort.IsOpen)
             {
-                CanReadByThread = false;
-                Thread th = new Thread(GetDataFromYH);
-                readThread = th;
-                th.IsBackground = true;
-                th.Start();
+                StopReadByThread = false;
+                readThread = new Thread(GetDataFromYH);
+                readThread.IsBackground = true;
+                readThread.Start();
                 return true;
             }
             else
@@ -109,7 +108,7 @@ namespace ScaleYH
         /// </summary>
         public void StopWeight()
         {
-            CanReadByThread = true;
+            StopReadByThread = true;
             // The loop ends before the port is closed, so it never reads a closed port, and a
             // restart never leaves it running beside the new one.
             if (readThread != null) readThread.Join();
@@ -128,9 +127,9 @@ namespace ScaleYH
             int pos = 0;
             // Drops bytes that arrived before this loop started.
             ScaleModulePort.DiscardInBuffer();
-            // CanReadByThread set to true ends this loop; StopWeight sets it and StartWeight
+            // StopReadByThread set to true ends this loop; StopWeight sets it and StartWeight
             // clears it.
-            while (!(CanReadByThread))
+            while (!(StopReadByThread))
             {
                 if (ScaleModulePort.BytesToRead > 0)  //判断是否有数据 
                 {
@@ -190,14 +189,14 @@ namespace ScaleYH
                 if (!(lastValue_noprecision == weightData))
                 {
                     ScaleStable = false;
-                    stableCount_norecision = 0;
+                    stableCount_noprecision = 0;
                     lastValue_noprecision = weightData;
                 }
                 else
                 {
                     // Post-increment compares the count before it rises, so ScaleStable turns true
                     // on the seventh identical reading after the value last changed.
-                    if ((stableCount_norecision++) > 5)
+                    if ((stableCount_noprecision++) > 5)
                     {
                         ScaleStable = true;
                     }
