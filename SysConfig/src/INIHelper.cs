@@ -34,7 +34,7 @@ namespace Common
 		/// <summary>
 		/// Replaces the key's line, or adds it, creating the file when needed.
 		/// </summary>
-		public static void WirteValue(string key, string value, string file)
+		public static void WriteValue(string key, string value, string file)
 		{
 			List<string> lines = File.Exists(file) ? new List<string>(File.ReadAllLines(file, Encoding.UTF8)) : new List<string> { SECTION };
 			int index = lines.FindIndex(line => line.IndexOf('=') > 0 && line.Substring(0, line.IndexOf('=')).Trim() == key);

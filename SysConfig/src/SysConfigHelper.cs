@@ -156,23 +156,23 @@ namespace SysConfig
 			{
 				// ToString on a null SavePic_Path throws before anything is written, and the
 				// method returns false.
-				INIHelper.WirteValue("SavePic_Path", SavePic_Path.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
-				INIHelper.WirteValue("YaSuoLevel", YaSuoLevel.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
+				INIHelper.WriteValue("SavePic_Path", SavePic_Path.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
+				INIHelper.WriteValue("YaSuoLevel", YaSuoLevel.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
 
-				INIHelper.WirteValue("Image_X", Image_X.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
-				INIHelper.WirteValue("Image_Y", Image_Y.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
-				INIHelper.WirteValue("Image_FrameRate", Image_FrameRate.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
+				INIHelper.WriteValue("Image_X", Image_X.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
+				INIHelper.WriteValue("Image_Y", Image_Y.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
+				INIHelper.WriteValue("Image_FrameRate", Image_FrameRate.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
 
 				// The packed value is saved, not Barcode_Len_Min and Barcode_Len_Max, so set
 				// Enable_MMYZ_Filter before saving.
-				INIHelper.WirteValue("Enable_MMYZ_Filter", Enable_MMYZ_Filter.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
-				INIHelper.WirteValue("PushExpressTimes", PushExpressTimes.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
-				INIHelper.WirteValue("TuiHuoRecordTimes", TuiHuoRecordTimes.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
+				INIHelper.WriteValue("Enable_MMYZ_Filter", Enable_MMYZ_Filter.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
+				INIHelper.WriteValue("PushExpressTimes", PushExpressTimes.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
+				INIHelper.WriteValue("TuiHuoRecordTimes", TuiHuoRecordTimes.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
 
-				INIHelper.WirteValue("ZoomMax", ZoomMax.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
-				INIHelper.WirteValue("ZoomTime", ZoomTime.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
+				INIHelper.WriteValue("ZoomMax", ZoomMax.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
+				INIHelper.WriteValue("ZoomTime", ZoomTime.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
 
-				INIHelper.WirteValue("ShuiYinCorlor", ShuiYinCorlor.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
+				INIHelper.WriteValue("ShuiYinCorlor", ShuiYinCorlor.ToString(), FileHelper.Instance().SYS_CONFIG_FILE_NAME);
 			}
 			catch(Exception)
 			{
@@ -205,8 +205,8 @@ namespace SysConfig
 			{
 				// Instance() returns this same object once it has been created, so these are this
 				// object's own values.
-				INIHelper.WirteValue("ScannerCam_PID", Instance().ScannerCam_PID, FileHelper.Instance().CAM_CONF_FILE);
-				INIHelper.WirteValue("VedioCam_PID", Instance().VedioCam_PID, FileHelper.Instance().CAM_CONF_FILE);
+				INIHelper.WriteValue("ScannerCam_PID", Instance().ScannerCam_PID, FileHelper.Instance().CAM_CONF_FILE);
+				INIHelper.WriteValue("VedioCam_PID", Instance().VedioCam_PID, FileHelper.Instance().CAM_CONF_FILE);
 			}
 			catch(Exception)
 			{
@@ -223,7 +223,7 @@ namespace SysConfig
 		{
 			try
 			{
-				INIHelper.WirteValue("lic", License.ToString(),FileHelper.Instance().LICENSE_NAME);
+				INIHelper.WriteValue("lic", License.ToString(),FileHelper.Instance().LICENSE_NAME);
 				return true;
 			}
 			catch(Exception)
