@@ -26,7 +26,7 @@ namespace Tests
             Assert.True(Ui.WaitFor(() => File.Exists(FrmMain.picFullPath + order + ".jpg"), 30), "no snapshot");
             Assert.True(Ui.WaitFor(() => Control<Label>("label_allcounts").Text == (count + 1).ToString(), 10));
             Assert.Equal(order, Ui.Run(() => Control<ListView>("listView_history").Items[0].Text));
-            Assert.Contains(File.ReadAllLines(FrmMain.recodeFile), line => line.StartsWith(order + "\t"));
+            Assert.Contains(File.ReadAllLines(FrmMain.recordFile), line => line.StartsWith(order + "\t"));
             Assert.True(DataManagement.GetRecordStatus(order));
             Assert.Equal(0, MainWindow.VideoFrames(FrmMain.picFullPath + order + ".mp4"));
 

@@ -17,7 +17,7 @@ namespace Common_Lib
         /// <summary>
         /// Remembers the form's size and each control's bounds and font size.
         /// </summary>
-        public static void controllInitializeSize(Form form)
+        public static void controlInitializeSize(Form form)
         {
             formSizes[form] = form.ClientSize;
             Remember(form.Controls);

@@ -35,7 +35,7 @@ namespace BarcodeReader
         [DllImport("olepro32.dll")]
         public static extern int OleCreatePropertyFrame(IntPtr hwndOwner, int x, int y, [MarshalAs(UnmanagedType.LPWStr)] string lpszCaption, int cObjects, [MarshalAs(UnmanagedType.Interface)] ref object ppUnk, int cPages, IntPtr lpPageClsID, int lcid, int dwReserved, IntPtr lpvReserved);//显示属性页   
         public static KeyboardHook kh;
-        public enum YaSuoLever
+        public enum YaSuoLevel
         {
             Level_Normal,
             Level_High,
@@ -54,7 +54,7 @@ namespace BarcodeReader
         public static string str_cam_device = string.Empty;
 
         public static string picFullPath = "";
-        public static string recodeFile = "";
+        public static string recordFile = "";
         public static Translation.Filter expressFilter = null;
         public static bool isOnlyVedio = false;
         private int IMAGE_X_MAX = 3264;  //相机降频时，Halcon显示的最大分辨率限制
@@ -320,7 +320,7 @@ namespace BarcodeReader
                 vedio.Zoomed = false;
                 // 15 fps is only the file's tag. The loop below writes one frame per pass, about
                 // every 50 ms plus encode time.
-                vedio.vedioWiter = new VideoWriter(vedioPath, FourCC.MP4V, 15,
+                vedio.vedioWriter = new VideoWriter(vedioPath, FourCC.MP4V, 15,
                         new OpenCvSharp.Size(SysConfig.SysConfigHelper.Instance().Image_X_Vedio, SysConfig.SysConfigHelper.Instance().Image_Y_Vedio), true);
                 vedio.Time_start = DateTime.Now;
                 vedio.bl_record = true;//开始录制
@@ -332,7 +332,7 @@ namespace BarcodeReader
                 // a prefix.
                 this.Invoke(new UpdateMessage(this.UpdateBarcodeMessage), new object[] { v });
               
-                //step3： 触发拍照，这儿是个复杂的过程，因为拍照的时候相机出图是不稳定的
+                //触发拍照，这儿是个复杂的过程，因为拍照的时候相机出图是不稳定的
                 if (!bl_mode)
                 {
                     // The snapshot waits at most DelaySnapTime ms for a stable frame, polling
@@ -371,7 +371,7 @@ namespace BarcodeReader
                             this.listView_history.Items.Insert(0, item);
                             this.listView_history.EndUpdate();
                         }));
-                        FileStream fs = new FileStream(recodeFile, FileMode.Append);
+                        FileStream fs = new FileStream(recordFile, FileMode.Append);
                         StreamWriter sw = new StreamWriter(fs);
                         sw.WriteLine(curScanResult + "\t" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t无\t" + curWeight);
                         sw.Close();
@@ -393,7 +393,7 @@ namespace BarcodeReader
                             this.listView_history.Items.Insert(0, item);
                             this.listView_history.EndUpdate();
                         }));
-                        FileStream fs = new FileStream(recodeFile, FileMode.Append);
+                        FileStream fs = new FileStream(recordFile, FileMode.Append);
                         StreamWriter sw = new StreamWriter(fs);
                         sw.WriteLine(curScanResult + "\t" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t无\t" + curWeight);
 
@@ -473,14 +473,14 @@ namespace BarcodeReader
                         {
                             try
                             {
-                                to_vedioInfos.vedioWiter.Write(BitmapConverter.ToMat(GetBitmap()));
+                                to_vedioInfos.vedioWriter.Write(BitmapConverter.ToMat(GetBitmap()));
                             }
                             catch (Exception)
                             {
                                 // In packing mode a single failed write ends the recording and
                                 // closes the file.
                                 to_vedioInfos.bl_record = false;
-                                to_vedioInfos.vedioWiter.Dispose();
+                                to_vedioInfos.vedioWriter.Dispose();
                                 return;
                             }                        
                         }
@@ -513,7 +513,7 @@ namespace BarcodeReader
                                             if (to_vedioInfos != null)
                                             {
                                                 to_vedioInfos.bl_record = false;
-                                                lock (BufferLock) to_vedioInfos.vedioWiter.Dispose();
+                                                lock (BufferLock) to_vedioInfos.vedioWriter.Dispose();
                                             }
                                         }
                                         catch (Exception)
@@ -546,7 +546,7 @@ namespace BarcodeReader
                         {
                             to_vedioInfos.bl_record = false;
                             System.Threading.Thread.Sleep(1000);
-                            to_vedioInfos.vedioWiter.Dispose();
+                            to_vedioInfos.vedioWriter.Dispose();
                         }
                     }
                 }
@@ -558,7 +558,7 @@ namespace BarcodeReader
                         {
                             try
                             {
-                                to_vedioInfos.vedioWiter.Write(BitmapConverter.ToMat(GetBitmap()));
+                                to_vedioInfos.vedioWriter.Write(BitmapConverter.ToMat(GetBitmap()));
                             }
                             catch (Exception)
                             {
@@ -581,7 +581,7 @@ namespace BarcodeReader
                                 Task.Run(() =>
                                   {
                                       to_vedioInfos.bl_record = false;
-                                      lock (BufferLock) to_vedioInfos.vedioWiter.Dispose();
+                                      lock (BufferLock) to_vedioInfos.vedioWriter.Dispose();
                                   });
                                 this.Invoke(new Action(() =>
                                 {
@@ -601,7 +601,7 @@ namespace BarcodeReader
                         {
                             to_vedioInfos.bl_record = false;
                             System.Threading.Thread.Sleep(1000);
-                            to_vedioInfos.vedioWiter.Dispose();
+                            to_vedioInfos.vedioWriter.Dispose();
                         }
                     }
                 }
@@ -737,9 +737,9 @@ namespace BarcodeReader
         #region 相机和录像模块
         private void CamInit()
         {
-            //step1: 条码扫描区域初始化
+            //条码扫描区域初始化
             BarcodeRegionInit();
-            //step1: 缓存初始化
+            //缓存初始化
             if (history_barcode == null)
             {
                 history_barcode = new Queue<string>();
@@ -764,7 +764,7 @@ namespace BarcodeReader
                     if (device.Name == USBCameraHelper.USBCam.Instance().CAM_DEVICE_CAPTURE_NAME)
                     {
                         videoSource_vedio = new VideoCaptureDevice(videoDevices[it].MonikerString);
-                        int index = USBCameraHelper.USBCam.Instance().GetIndexOfRelosution(SysConfig.SysConfigHelper.Instance().Image_X_Vedio,
+                        int index = USBCameraHelper.USBCam.Instance().GetIndexOfResolution(SysConfig.SysConfigHelper.Instance().Image_X_Vedio,
                                             SysConfig.SysConfigHelper.Instance().Image_Y_Vedio, videoSource_vedio.VideoCapabilities);
 
                         videoSource_vedio.VideoResolution = videoSource_vedio.VideoCapabilities[index];
@@ -862,12 +862,12 @@ namespace BarcodeReader
                 // With a zero timeout, a frame that arrives while a recorder holds the lock is
                 // dropped instead of blocking the camera thread.
                 Monitor.TryEnter(BufferLock, 0, ref entered);
-                string ss = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "\r\n" + curScanResult;
+                string text = DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "\r\n" + curScanResult;
                 if (entered)
                 {
                     // The frame is cloned because AForge disposes eventArgs.Frame once the handler
                     // returns. The watermark carries the time and the current order name.
-                    Buffered = WaterMarkHelper.AddWatermark((Bitmap)eventArgs.Frame.Clone(), ss, (shuiyin_color));
+                    Buffered = WaterMarkHelper.AddWatermark((Bitmap)eventArgs.Frame.Clone(), text, (shuiyin_color));
                
                 }
             }
@@ -1292,7 +1292,7 @@ namespace BarcodeReader
                     // A frame counts as shaking only when both the row and the column of the first
                     // code move more than 3 pixels from the last frame that had a code. Otherwise
                     // it counts as stable, and the snapshot wait may end.
-                    if (Math.Abs(hv_Row[0].D - point_pre_x) > 3 && Math.Abs(hv_Col[0].D - point_pre_y) > 3)
+                    if (Math.Abs(hv_Row[0].D - point_pre_row) > 3 && Math.Abs(hv_Col[0].D - point_pre_col) > 3)
                     {
                         HOperatorSet.SetColor(HDevWindowStack.GetActive(), "red");
                         HOperatorSet.SetTposition(hv_HwindowControlHandle, hv_Row[0].D + 100, hv_Col[0].D);
@@ -1306,8 +1306,8 @@ namespace BarcodeReader
                         HOperatorSet.SetTposition(hv_HwindowControlHandle, hv_Row[0].D + 100, hv_Col[0].D);
                         HOperatorSet.WriteString(hv_HwindowControlHandle, "【稳定】");
                     }
-                    point_pre_x = hv_Row[0].D;
-                    point_pre_y = hv_Col[0].D;
+                    point_pre_row = hv_Row[0].D;
+                    point_pre_col = hv_Col[0].D;
                 }
                 HOperatorSet.DispObj(ho_BarCodeRegions, hv_HwindowControlHandle);
                 hv_Len = new HTuple(hv_DecodedDataStrings.TupleLength());
@@ -1424,7 +1424,7 @@ namespace BarcodeReader
         /// <summary>
         /// 上一次扫描到条码记录的位置
         /// </summary>
-        double point_pre_x, point_pre_y;
+        double point_pre_row, point_pre_col;
         /// <summary>
         /// 图片是否稳定
         /// </summary>
@@ -1477,7 +1477,7 @@ namespace BarcodeReader
 
         private void FrmMain_Load(object sender, EventArgs e)
         {
-            AutoSizeFormUtil.controllInitializeSize(this);
+            AutoSizeFormUtil.controlInitializeSize(this);
             listener.Start();
         }
 

@@ -250,7 +250,7 @@ namespace BarcodeReader
             {
                 // The main form is built on the UI thread. It is built only after the earlier
                 // steps have assigned FrmMain's static fields: ho_Image, expressFilter,
-                // picFullPath and recodeFile.
+                // picFullPath and recordFile.
                 Invoke(new ComponentManagementDelegate(ComponentCreate));
             }
             catch (Exception ee)
@@ -324,16 +324,16 @@ namespace BarcodeReader
                 Directory.CreateDirectory(@SysConfig.SysConfigHelper.Instance().SavePic_Path);
 
             }
-            // Both branches point recodeFile at the same path. An empty file is created only if
+            // Both branches point recordFile at the same path. An empty file is created only if
             // none exists, so a restart on the same day keeps the existing records. CreateNew
             // throws if the file already exists.
             if (!Directory.Exists(FrmMain.picFullPath))
             {
                 Directory.CreateDirectory(FrmMain.picFullPath);//保存文件路径
-                FrmMain.recodeFile = SysConfig.SysConfigHelper.Instance().SavePic_Path + "\\" + strToday + "\\" + strToday + ".txt";
-                if (!File.Exists(FrmMain.recodeFile))
+                FrmMain.recordFile = SysConfig.SysConfigHelper.Instance().SavePic_Path + "\\" + strToday + "\\" + strToday + ".txt";
+                if (!File.Exists(FrmMain.recordFile))
                 {
-                    FileStream fileStream = new FileStream(FrmMain.recodeFile, FileMode.CreateNew);
+                    FileStream fileStream = new FileStream(FrmMain.recordFile, FileMode.CreateNew);
                     StreamWriter streamWriter = new StreamWriter(fileStream);
                     streamWriter.Close();
                     fileStream.Close();
@@ -341,10 +341,10 @@ namespace BarcodeReader
             }
             else
             {
-                FrmMain.recodeFile = SysConfig.SysConfigHelper.Instance().SavePic_Path + "\\" + strToday + "\\" + strToday + ".txt";
-                if (!File.Exists(FrmMain.recodeFile))
+                FrmMain.recordFile = SysConfig.SysConfigHelper.Instance().SavePic_Path + "\\" + strToday + "\\" + strToday + ".txt";
+                if (!File.Exists(FrmMain.recordFile))
                 {
-                    FileStream fileStream = new FileStream(FrmMain.recodeFile, FileMode.CreateNew);
+                    FileStream fileStream = new FileStream(FrmMain.recordFile, FileMode.CreateNew);
                     StreamWriter streamWriter = new StreamWriter(fileStream);
                     streamWriter.Close();
                     fileStream.Close();

@@ -32,7 +32,7 @@ namespace USBCameraHelper
         /// <summary>
         /// The index of the capability with that frame size, or 0 (the first) when none has it.
         /// </summary>
-        public int GetIndexOfRelosution(int x, int y, VideoCapabilities[] capabilities)
+        public int GetIndexOfResolution(int x, int y, VideoCapabilities[] capabilities)
         {
             for (int i = 0; i < capabilities.Length; i++)
             {

@@ -10,7 +10,7 @@ namespace Common_Lib.CommonPara
     {
         public string barcode { get; set; }
         public string vedioPath { get; set; }
-        public VideoWriter vedioWiter { get; set; }
+        public VideoWriter vedioWriter { get; set; }
         public DateTime Time_start { get; set; }
         // 是否正在录制
         public bool bl_record { get; set; }
